@@ -56,9 +56,7 @@ public class Green_engine : MonoBehaviour
         int x = (int)fromkey.x;
         int y = (int)fromkey.y;
         Vector2 suround;
-        // Range(0,5) gives 0 to 4. Both 0 and 2 step to y - 100, so that direction is picked twice
-        // as often as the others.
-        int i =Random.Range(0,5);
+        int i =Random.Range(1,5);
 
         if (i== 1)
         {

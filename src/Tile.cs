@@ -519,13 +519,13 @@ public class Tile
     }
 
     /// <summary>
-    /// At least one callback must be registered first. Invoking the delegate with none registered
-    /// throws NullReferenceException.
+    /// Calls each callback registered through RegisterOnTileTypeChange; with none registered it
+    /// only sets the type.
     /// </summary>
     public void SetTileType(Type type)
     {
         this.type = type;
-        OnTileTypeChange(this);
+        OnTileTypeChange?.Invoke(this);
     }
 
     /// <summary>
