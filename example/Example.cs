@@ -17,14 +17,12 @@ public static class Example
     public static int Main(string[] args)
     {
         float[] path = new float[args.Length];
+        bool numbers = true;
         for (int i = 0; i < args.Length; i++)
         {
-            if (!float.TryParse(args[i], NumberStyles.Float, CultureInfo.InvariantCulture, out path[i]))
-            {
-                path = new float[0];
-            }
+            numbers &= float.TryParse(args[i], NumberStyles.Float, CultureInfo.InvariantCulture, out path[i]);
         }
-        if (path.Length == 0 || path.Length % 2 != 0)
+        if (!numbers || path.Length == 0 || path.Length % 2 != 0)
         {
             Console.WriteLine("usage: dotnet run --project example -- X Z [X Z ...]  (the player's path in world units)");
             return 1;

@@ -93,19 +93,14 @@ namespace UnityEngine
             {
                 if (component is MonoBehaviour script)
                 {
-                    Awaken(script);
+                    Call(script, "Awake");
+                    starts.Enqueue(script);
                 }
             }
             foreach (Transform child in children)
             {
                 Wake(child.gameObject);
             }
-        }
-
-        internal static void Awaken(MonoBehaviour script)
-        {
-            Call(script, "Awake");
-            starts.Enqueue(script);
         }
 
         internal static void End(GameObject gameObject)

@@ -61,12 +61,7 @@ namespace UnityEngine
 
         public T AddComponent<T>() where T : Component, new()
         {
-            T component = Attach(new T());
-            if (Host.Live(this) && component is MonoBehaviour behaviour)
-            {
-                Host.Awaken(behaviour);
-            }
-            return component;
+            return Attach(new T());
         }
 
         public T GetComponent<T>()
