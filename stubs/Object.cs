@@ -94,8 +94,7 @@ namespace UnityEngine
             to.localPosition = from.localPosition;
             to.localRotation = from.localRotation;
             to.localScale = from.localScale;
-            to.parent = parent;
-            parent?.children.Add(to);
+            to.SetParent(parent, false);
             foreach (Component component in components.GetRange(1, components.Count - 1))
             {
                 Component made = copy.Attach((Component)Activator.CreateInstance(component.GetType()));
