@@ -331,7 +331,7 @@ public class Tile
                         }
                         else
                         {
-                            type = Type.city3;
+                            type = Type.city2;
                         }
                         return;
                     }
@@ -343,7 +343,7 @@ public class Tile
                         }
                         else
                         {
-                            type = Type.city3;
+                            type = Type.city2;
                         }
                         return;
                     }
@@ -410,7 +410,7 @@ public class Tile
                         }
                         else
                         {
-                            type = Type.city3;
+                            type = Type.city2;
                         }
                         return;
                     }
@@ -422,7 +422,7 @@ public class Tile
                         }
                         else
                         {
-                            type = Type.city3;
+                            type = Type.city2;
                         }
                         return;
                     }
@@ -479,7 +479,7 @@ public class Tile
                     {
                         if (greensquaresquare)
                         {
-                            type = Type.city3_green;
+                            type = Type.city2_green;
                         }
                         else
                         {
@@ -491,7 +491,7 @@ public class Tile
                     {
                         if (greensquaresquare)
                         {
-                            type = Type.city3_green;
+                            type = Type.city2_green;
                         }
                         else
                         {

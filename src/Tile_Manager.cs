@@ -70,7 +70,7 @@ public class Tile_Manager : MonoBehaviour {
             case "empty":
                 return empty;
             case "city1":
-                return city2;
+                return city1;
             case "city2":
                 return city2;
             case "city3":
@@ -94,7 +94,7 @@ public class Tile_Manager : MonoBehaviour {
             case "upcorner_green":
                 return upcorner_green;
             case "city1_green":
-                return city2_green;
+                return city1_green;
             case "city2_green":
                 return city2_green;
             case "city3_green":

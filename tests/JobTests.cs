@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Reflection;
 using UnityEngine;
 using Xunit;
 
@@ -70,7 +71,7 @@ public class JobTests
     public void TerrainIsClassedFromTheNeighboursHeights()
     {
         Example.LoadScene(0, 0);
-        int flats = 0, corners = 0;
+        int flats = 0, corners = 0, city2s = 0;
         for (int x = -99; x < -60; x++)
         {
             for (int z = 41; z < 80; z++)
@@ -81,25 +82,36 @@ public class JobTests
                 }
                 Tile tile = new Tile(x, 0, z, 0);
                 float h = Height(x, z);
+                float city = Mathf.PerlinNoise(x * 0.2f + Tile.perlinseed, z * 0.2f + Tile.perlinseed);
                 Assert.Equal(h * 250f - 1000, tile.y);
                 bool up = h <= Height(x, z + 1), right = h <= Height(x + 1, z), down = h <= Height(x, z - 1), left = h <= Height(x - 1, z);
                 if (up && right && down && left && h <= Height(x + 1, z + 1) && h <= Height(x + 1, z - 1) && h <= Height(x - 1, z - 1) && h <= Height(x - 1, z + 1))
                 {
                     flats++;
-                    float city = Mathf.PerlinNoise(x * 0.2f + Tile.perlinseed, z * 0.2f + Tile.perlinseed);
                     string expected = h > 0.7f ? "flat_high" : h < 0.3f ? "flat_low" : city > 0.8f ? "city4" : city > 0.7 ? "city3"
                         : city > 0.6f ? "city2" : city > 0.5f ? "city1" : city < 0.2f ? "forest" : "flat";
                     Assert.Equal(expected, tile.type.ToString());
                     Assert.Equal(0, tile.rot);
                 }
-                else if (up && right && !left && !down)
+                else
                 {
-                    corners++;
-                    Assert.Equal(90, tile.rot);
+                    if (up && right && !left && !down)
+                    {
+                        corners++;
+                        Assert.Equal(90, tile.rot);
+                    }
+                    // Off flat ground, city noise above 0.6 and up to 0.8 is city 2, green or not.
+                    if (city > 0.6f && city <= 0.8f && tile.type.ToString().StartsWith("city"))
+                    {
+                        city2s++;
+                        Assert.Equal(Tile.Type.city2, tile.type);
+                        MakeGreen(x, z);
+                        Assert.Equal(Tile.Type.city2_green, new Tile(x, 0, z, 0).type);
+                    }
                 }
             }
         }
-        Assert.True(flats > 0 && corners > 0);
+        Assert.True(flats > 0 && corners > 0 && city2s > 0);
     }
 
     [Fact]
@@ -118,15 +130,14 @@ public class JobTests
     }
 
     [Fact]
-    public void ManagerGivesEachKindItsPrefabAsTheSwitchIsWritten()
+    public void ManagerGivesEachKindItsOwnPrefab()
     {
         Example.LoadScene(0, 0);
         Tile tile = new Tile(5, 0, 5, 0);
         foreach (Tile.Type type in Enum.GetValues(typeof(Tile.Type)))
         {
             tile.SetTileType(type);
-            string expected = type == Tile.Type.city1 ? "city2" : type == Tile.Type.city1_green ? "city2_green" : type.ToString();
-            Assert.Equal(expected, Tile_Manager.instance.GetSprite(tile).name);
+            Assert.Equal(type.ToString(), Tile_Manager.instance.GetSprite(tile).name);
         }
         Tile turned = TurnedTile();
         Assert.Equal(turned.rot, Tile_Manager.instance.GetRot(turned));
@@ -294,6 +305,12 @@ public class JobTests
                 Assert.True(distance <= World.instance.renderDist * Chunk.size || chunk == null);
             }
         }
+    }
+
+    static void MakeGreen(int x, int z)
+    {
+        FieldInfo cells = typeof(Green_engine).GetField("Greendick", BindingFlags.NonPublic | BindingFlags.Instance);
+        ((Dictionary<Vector2, int>)cells.GetValue(Green_engine.instance))[new Vector2(x * 100, z * 100)] = 1;
     }
 
     static List<Vector2> GreenCells()
