@@ -7,15 +7,15 @@ public class Green_engine : MonoBehaviour
     public Vector2 GreenTile;
     public GameObject Green;
     public Material greenM1;
-    Dictionary<Vector2, int> Greendick;
+    Dictionary<Vector2, int> greenMap;
    
     // Start is called before the first frame update
     void Start()
     {
-        Greendick = new Dictionary<Vector2, int>();
+        greenMap = new Dictionary<Vector2, int>();
         instance = this;
 
-        Greendick.Add(new Vector2(0, 0), 1);
+        greenMap.Add(new Vector2(0, 0), 1);
 
         InvokeRepeating("TimedUpdate", 0.0f, 10f);
     }
@@ -28,7 +28,7 @@ public class Green_engine : MonoBehaviour
     }
     public bool CheckGreen(Vector2 vect2)
     {
-        if (Greendick.ContainsKey(vect2))
+        if (greenMap.ContainsKey(vect2))
         {
             return true;
         }
@@ -36,7 +36,7 @@ public class Green_engine : MonoBehaviour
     }
     public GameObject GetGreen(Vector2 vect)
     {
-        Greendick.ContainsKey(vect);
+        greenMap.ContainsKey(vect);
         return Green;
     }
 
@@ -44,9 +44,9 @@ public class Green_engine : MonoBehaviour
     {
         // The keys are copied first because AddGrow adds to the dictionary, and changing it while
         // enumerating its keys would throw.
-        foreach(Vector2 vect in new List<Vector2>(Greendick.Keys))
+        foreach(Vector2 vect in new List<Vector2>(greenMap.Keys))
         {
-            if(Greendick.ContainsKey(vect))
+            if(greenMap.ContainsKey(vect))
             AddGrow(vect);
         } 
 
@@ -81,9 +81,9 @@ public class Green_engine : MonoBehaviour
 
         // A cell that is already green is left alone, so a pass may add fewer cells than it
         // visits.
-        if (!Greendick.ContainsKey(suround))
+        if (!greenMap.ContainsKey(suround))
         {
-            Greendick.Add(suround,1);
+            greenMap.Add(suround,1);
         }
     }
 }

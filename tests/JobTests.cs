@@ -309,7 +309,7 @@ public class JobTests
 
     static void MakeGreen(int x, int z)
     {
-        FieldInfo cells = typeof(Green_engine).GetField("Greendick", BindingFlags.NonPublic | BindingFlags.Instance);
+        FieldInfo cells = typeof(Green_engine).GetField("greenMap", BindingFlags.NonPublic | BindingFlags.Instance);
         ((Dictionary<Vector2, int>)cells.GetValue(Green_engine.instance))[new Vector2(x * 100, z * 100)] = 1;
     }
 
