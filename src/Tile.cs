@@ -172,7 +172,7 @@ public class Tile
 
             // The lookup uses the same world position as this.x and this.z. It selects the _green
             // variant of most kinds.
-            bool greensquaresquare = Green_engine.instance.CheckGreen(new Vector2(x * 100, z * 100));
+            bool greensquare = Green_engine.instance.CheckGreen(new Vector2(x * 100, z * 100));
 
             switch (answer)
             {
@@ -191,7 +191,7 @@ public class Tile
                     }
                     else if (cityval == 0) //Road
                     {
-                        if (greensquaresquare)
+                        if (greensquare)
                         {
                             type = Type.road_green;
                         }
@@ -203,7 +203,7 @@ public class Tile
                     }
                     else if (cityval > 0.8f) //City 4
                     {
-                        if (greensquaresquare)
+                        if (greensquare)
                         {
                             type = Type.city4_green;
                         }
@@ -215,7 +215,7 @@ public class Tile
                     }
                     else if (cityval > 0.7) //City 3
                     {
-                        if (greensquaresquare)
+                        if (greensquare)
                         {
                             type = Type.city3_green;
                         }
@@ -227,7 +227,7 @@ public class Tile
                     }
                     else if (cityval > 0.6f) //City 2
                     {
-                        if (greensquaresquare)
+                        if (greensquare)
                         {
                             type = Type.city2_green;
                         }
@@ -239,7 +239,7 @@ public class Tile
                     }
                     else if (cityval > 0.5f) //City 1
                     {
-                        if (greensquaresquare)
+                        if (greensquare)
                         {
                             type = Type.city1_green;
                         }
@@ -251,7 +251,7 @@ public class Tile
                     }
                     else if (cityval > 0.6f) //Flat
                     {
-                        if (greensquaresquare)
+                        if (greensquare)
                         {
                             type = Type.flat_green;
                         }
@@ -263,7 +263,7 @@ public class Tile
                     }
                     else if (cityval < 0.2f) //Forest
                     {
-                        if (greensquaresquare)
+                        if (greensquare)
                         {
                             type = Type.forest_green;
                         }
@@ -275,7 +275,7 @@ public class Tile
                     }
                     else //Broken Tile..?
                     {
-                        if (greensquaresquare)
+                        if (greensquare)
                         {
                             type = Type.flat_green;
                         }
@@ -301,7 +301,7 @@ public class Tile
                     }
                     else if (cityval > 0.9f) //City 4
                     {
-                        if (greensquaresquare)
+                        if (greensquare)
                         {
                             type = Type.city4_green;
                         }
@@ -313,7 +313,7 @@ public class Tile
                     }
                     else if (cityval > 0.8f) //City 3
                     {
-                        if (greensquaresquare)
+                        if (greensquare)
                         {
                             type = Type.city3_green;
                         }
@@ -325,7 +325,7 @@ public class Tile
                     }
                     else if (cityval > 0.7f) //City 2
                     {
-                        if (greensquaresquare)
+                        if (greensquare)
                         {
                             type = Type.city2_green;
                         }
@@ -337,7 +337,7 @@ public class Tile
                     }
                     else if (cityval > 0.6f) //City 2
                     {
-                        if (greensquaresquare)
+                        if (greensquare)
                         {
                             type = Type.city2_green;
                         }
@@ -349,7 +349,7 @@ public class Tile
                     }
                     else if (cityval > 0.25f) //Flat
                     {
-                        if (greensquaresquare)
+                        if (greensquare)
                         {
                             type = Type.corner_green;
                         }
@@ -361,7 +361,7 @@ public class Tile
                     }
                     else //Broken Tile..?
                     {
-                        if (greensquaresquare)
+                        if (greensquare)
                         {
                             type = Type.corner_green;
                         }
@@ -380,7 +380,7 @@ public class Tile
                     }
                     else if (cityval > 0.9f) //City 4
                     {
-                        if (greensquaresquare)
+                        if (greensquare)
                         {
                             type = Type.city4_green;
                         }
@@ -392,7 +392,7 @@ public class Tile
                     }
                     else if (cityval > 0.8f) //City 3
                     {
-                        if (greensquaresquare)
+                        if (greensquare)
                         {
                             type = Type.city3_green;
                         }
@@ -404,7 +404,7 @@ public class Tile
                     }
                     else if (cityval > 0.7f) //City 2
                     {
-                        if (greensquaresquare)
+                        if (greensquare)
                         {
                             type = Type.city2_green;
                         }
@@ -416,7 +416,7 @@ public class Tile
                     }
                     else if (cityval > 0.6f) //City 2
                     {
-                        if (greensquaresquare)
+                        if (greensquare)
                         {
                             type = Type.city2_green;
                         }
@@ -428,7 +428,7 @@ public class Tile
                     }
                     else //Broken Tile..?
                     {
-                        if (greensquaresquare)
+                        if (greensquare)
                         {
                             type = Type.upcorner_green;
                         }
@@ -453,7 +453,7 @@ public class Tile
                     }
                     else if (cityval > 0.9f) //City 4
                     {
-                        if (greensquaresquare)
+                        if (greensquare)
                         {
                             type = Type.city4_green;
                         }
@@ -465,7 +465,7 @@ public class Tile
                     }
                     else if (cityval > 0.8f) //City 3
                     {
-                        if (greensquaresquare)
+                        if (greensquare)
                         {
                             type = Type.city3_green;
                         }
@@ -477,7 +477,7 @@ public class Tile
                     }
                     else if (cityval > 0.7f) //City 2
                     {
-                        if (greensquaresquare)
+                        if (greensquare)
                         {
                             type = Type.city2_green;
                         }
@@ -489,7 +489,7 @@ public class Tile
                     }
                     else if (cityval > 0.6f) //City 2
                     {
-                        if (greensquaresquare)
+                        if (greensquare)
                         {
                             type = Type.city2_green;
                         }
@@ -501,7 +501,7 @@ public class Tile
                     }
                     else //Broken Tile..?
                     {
-                        if (greensquaresquare)
+                        if (greensquare)
                         {
                             type = Type.slope_green;
                         }
