@@ -11,23 +11,23 @@ public class Noise_TILE : MonoBehaviour
     }
     private void noiseit()
     {
-        Vector3[] verts3 = this.GetComponent<MeshFilter>().mesh.vertices;
-        Vector3[] verts2 = this.GetComponent<MeshFilter>().mesh.vertices;
+        Vector3[] verts = this.GetComponent<MeshFilter>().mesh.vertices;
+        Vector3[] worldVerts = this.GetComponent<MeshFilter>().mesh.vertices;
         float size = 100.1f;
-        for(int i = 0; i < verts3.Length; i++)
+        for(int i = 0; i < verts.Length; i++)
         {
             // Sampling noise at world positions lets hills line up across neighbouring tiles.
-            verts2[i] = transform.TransformPoint(verts2[i]);
+            worldVerts[i] = transform.TransformPoint(worldVerts[i]);
 
 
         }
-        for(int i = 0; i < verts3.Length; i++)
+        for(int i = 0; i < verts.Length; i++)
         {
             // Perlin output in 0 to 1 becomes a height offset from -10 to 5.
-            verts3[i].y += Mathf.PerlinNoise(verts2[i].x / size, verts2[i].z / size) * 15 - 10;
+            verts[i].y += Mathf.PerlinNoise(worldVerts[i].x / size, worldVerts[i].z / size) * 15 - 10;
         }
 
-        this.GetComponent<MeshFilter>().mesh.vertices = verts3;
+        this.GetComponent<MeshFilter>().mesh.vertices = verts;
         
         // Clearing sharedMesh first makes the collider rebuild from the changed vertices.
         this.GetComponent<MeshCollider>().sharedMesh =null;
