@@ -17,7 +17,7 @@ public class Chunk : MonoBehaviour
                 // Tile coordinates are world positions, the chunk's x and z truncated to int plus
                 // the local index, so a chunk at x=8 gets tiles at x 8 to 11.
                 tiles[i, j] = new Tile(i + (int)transform.position.x, 0, j + (int)transform.position.z, 0);
-                GameObject tilego = Instantiate(Tile_Manager.instance.GetSprite(tiles[i, j])) as GameObject;
+                GameObject tilego = Instantiate(Tile_Manager.instance.GetSprite(tiles[i, j]));
                 tilego.name = "Tile" + tiles[i, j].x + "_" + tiles[i, j].z;
                 int Rot = Tile_Manager.instance.GetRot(tiles[i, j]);
                 tilego.transform.position = new Vector3(tiles[i, j].x, tiles[i, j].y, tiles[i, j].z);

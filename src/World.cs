@@ -95,7 +95,7 @@ public class World : MonoBehaviour
         x = Mathf.FloorToInt((float)x / Chunk.size) * Chunk.size;
         z = Mathf.FloorToInt((float)z / Chunk.size) * Chunk.size;
 
-        Vector2 chunkVector = new Vector2((float)x, (float)z);
+        Vector2 chunkVector = new Vector2(x, z);
 
         if (!chunkMap.ContainsKey(chunkVector))
         {
